@@ -1,0 +1,136 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Advertisements;
+using UnityEngine.Analytics;
+using System.Collections.Generic;
+public class CreditVideoAdd : MonoBehaviour
+{
+    public string unityID;
+    public AudioClip Click;
+    public GameObject spin;
+    public GameObject Timer;
+    public Text RTime;
+    /// <summary>
+    /// Ad_Check lets one ad request through, then blocks until TimeCheck opens it again.
+    /// </summary>
+    bool Ad_Check, Check;
+
+
+    void Start()
+    {
+        Ad_Check = true;
+        Advertisement.Initialize(unityID);
+       
+
+    }
+
+    public void FiveStarButton()
+    {
+
+        // Rewards are credited on the tap, before the ad shows and whatever its result. GetInt
+        // returns 0 for a missing key, so the first grant gives 10.
+        PlayerPrefs.SetInt("Gems", PlayerPrefs.GetInt("Gems") + 10);
+        PlayerPrefs.SetInt("Lifes", PlayerPrefs.GetInt("Lifes")+10);
+        AudioSource.PlayClipAtPoint(Click, transform.position);
+
+        Analytics.CustomEvent("Unity_Video_Ad", new Dictionary<string, object>());
+       ShowAD();
+
+
+    }
+
+    /// <summary>
+    /// Does nothing while Ad_Check is false.
+    /// </summary>
+    public void ShowAD(string zone = "rewardedVideo")
+    {
+        if (Ad_Check == true)
+        {
+
+            Ad_Check = false;
+            ShowOptions options = new ShowOptions();
+            options.resultCallback = AdCallbackhanler;
+
+            Advertisement.Show(zone, options);
+
+        }
+
+    }
+
+    void AdCallbackhanler(ShowResult result)
+    {
+        switch (result)
+        {
+            case ShowResult.Finished:
+               
+				Check = true;
+
+                // Only a finished ad writes "HE", so skipped or failed ads never restart the
+                // countdown.
+                DateTime date = System.DateTime.Now;
+                string datestring = Convert.ToString(date);
+                PlayerPrefs.SetString("HE", datestring);
+                Timer.SetActive(true);
+                print("Show");
+                break;
+            case ShowResult.Skipped:
+                Debug.Log("Ad Skipped");
+                break;
+            case ShowResult.Failed:
+                Debug.Log("Ad failed");
+                break;
+        }
+    }
+    void Update()
+    {
+        // Runs every frame, so Ad_Check, spin and the label are recomputed each frame from the
+        // stored time.
+        TimeCheck();
+    }
+
+    public void TimeCheck()
+    {
+
+
+        if (PlayerPrefs.HasKey("HE"))
+        {
+            string FirstTime = PlayerPrefs.GetString("HE");
+            DateTime datetime = Convert.ToDateTime(FirstTime);
+            DateTime currentdatetime = DateTime.Now;
+            // Minutes and Seconds below are components of the span, not totals.
+            TimeSpan timesub = currentdatetime.Subtract(datetime);
+            if (timesub.Minutes > 1)
+            {
+                Ad_Check = true;
+
+                spin.SetActive(true);
+                PlayerPrefs.DeleteKey("Check");
+                RTime.text = "Free";
+            }
+            else if (timesub.Seconds < 10)
+            {
+                spin.SetActive(false);
+                Ad_Check = false;
+                Timer.SetActive(true);
+                // Example: three seconds after the stamp the label reads "0:7".
+                RTime.text = (-(timesub.Minutes)).ToString() + ":" + ((10 - timesub.Seconds)).ToString();
+
+
+            }
+            else
+            {
+
+
+                Ad_Check = true;
+                spin.SetActive(true);
+                PlayerPrefs.DeleteKey("Check");
+
+               
+               
+                RTime.text = "Free";
+            }
+        }
+
+    }
+}
