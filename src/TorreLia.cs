@@ -327,6 +327,21 @@ public class TorreLia : MonoBehaviour
 
     public void DestroyLargeBanner()
     {
+
+        if (PlayerPrefs.GetInt("remove_ads") == 0)
+        {
+            try
+            {
+                if (CheckInitialization() == true)
+                {
+                    largeBannerView.Destroy();
+                }
+
+            }
+            catch (Exception ex)
+            {
+            }
+        }
     }
 
     // Interstitial Ads

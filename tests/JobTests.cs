@@ -99,6 +99,10 @@ public class JobTests
         ads.DestroySmallBanner();
         ads.ShowSmallAdmobBanner();
         Assert.False(ads.smallBannerView.visible);
+        ads.ShowLargeAdmobBanner();
+        ads.DestroyLargeBanner();
+        ads.ShowLargeAdmobBanner();
+        Assert.False(ads.largeBannerView.visible);
     }
 
     [Fact]
