@@ -49,7 +49,7 @@ public class CreditStaticAd : MonoBehaviour
 				RTime.text = "Free";
 				Ad_Check = true;
 			}
-			else if (timesub.Seconds < 10)
+			else if (timesub.TotalSeconds < 10)
 			{
 				spin.SetActive (false);
 				Timer.SetActive (true);

@@ -28,10 +28,13 @@ public class CreditVideoAdd : MonoBehaviour
     public void FiveStarButton()
     {
 
-        // Rewards are credited on the tap, before the ad shows and whatever its result. GetInt
-        // returns 0 for a missing key, so the first grant gives 10.
-        PlayerPrefs.SetInt("Gems", PlayerPrefs.GetInt("Gems") + 10);
-        PlayerPrefs.SetInt("Lifes", PlayerPrefs.GetInt("Lifes")+10);
+        // Rewards are credited on a tap that lets a ready ad through, before it shows and whatever
+        // its result. GetInt returns 0 for a missing key, so the first grant gives 10.
+        if (Ad_Check == true && Advertisement.IsReady())
+        {
+            PlayerPrefs.SetInt("Gems", PlayerPrefs.GetInt("Gems") + 10);
+            PlayerPrefs.SetInt("Lifes", PlayerPrefs.GetInt("Lifes")+10);
+        }
         AudioSource.PlayClipAtPoint(Click, transform.position);
 
         Analytics.CustomEvent("Unity_Video_Ad", new Dictionary<string, object>());
@@ -76,9 +79,11 @@ public class CreditVideoAdd : MonoBehaviour
                 break;
             case ShowResult.Skipped:
                 Debug.Log("Ad Skipped");
+                Ad_Check = true;
                 break;
             case ShowResult.Failed:
                 Debug.Log("Ad failed");
+                Ad_Check = true;
                 break;
         }
     }
@@ -98,7 +103,7 @@ public class CreditVideoAdd : MonoBehaviour
             string FirstTime = PlayerPrefs.GetString("HE");
             DateTime datetime = Convert.ToDateTime(FirstTime);
             DateTime currentdatetime = DateTime.Now;
-            // Minutes and Seconds below are components of the span, not totals.
+            // The countdown branch tests the span's total seconds; the label uses its components.
             TimeSpan timesub = currentdatetime.Subtract(datetime);
             if (timesub.Minutes > 1)
             {
@@ -108,7 +113,7 @@ public class CreditVideoAdd : MonoBehaviour
                 PlayerPrefs.DeleteKey("Check");
                 RTime.text = "Free";
             }
-            else if (timesub.Seconds < 10)
+            else if (timesub.TotalSeconds < 10)
             {
                 spin.SetActive(false);
                 Ad_Check = false;

@@ -141,6 +141,7 @@ public class TorreLia : MonoBehaviour
                 if (smallBannerView != null)
                 {
                     smallBannerView.Destroy();
+                    smallBannerView = null;
                 }
 
                 if (smallBannerView == null)
@@ -173,6 +174,7 @@ public class TorreLia : MonoBehaviour
                 if (largeBannerView != null)
                 {
                     largeBannerView.Destroy();
+                    largeBannerView = null;
                 }
 
                 if (largeBannerView == null)
@@ -535,7 +537,7 @@ public class TorreLia : MonoBehaviour
             if (CheckInitialization() == true)
             {
 
-                if (interstitial.IsLoaded())
+                if (interstitial != null && interstitial.IsLoaded())
                 {
                     ShowInterstitial();
                 }

@@ -190,11 +190,22 @@ public class JobTests
         Engine.Frame(0.1f);
         button.FiveStarButton();
         Assert.Equal(1, Logged("Unity Ads video rewardedVideo shown"));
+        Assert.Equal(10, PlayerPrefs.GetInt("Gems"));
         Stamp("HE", 11);
         Engine.Frame(0.1f);
         Assert.Equal("Free", button.RTime.text);
         button.FiveStarButton();
         Assert.Equal(2, Logged("Unity Ads video rewardedVideo shown"));
+
+        // Unity Ads not ready yet: the failed first video credits nothing and does not lock the button.
+        Engine.Reset();
+        button = Credit<CreditVideoAdd>();
+        Engine.Frame(0);
+        button.FiveStarButton();
+        Assert.Equal(0, PlayerPrefs.GetInt("Gems"));
+        StartAds();
+        button.FiveStarButton();
+        Assert.Equal(1, Logged("Unity Ads video rewardedVideo shown"));
     }
 
     [Fact]
@@ -234,6 +245,9 @@ public class JobTests
         Stamp(key, 180);
         Engine.Frame(0.1f);
         Assert.Equal("Free", button.RTime.text);
+        Stamp(key, 65);
+        Engine.Frame(0.1f);
+        Assert.Equal("Free", button.RTime.text);
     }
 
     [Fact]
@@ -257,6 +271,8 @@ public class JobTests
         ads = StartAds();
         Assert.Null(ads.smallBannerView);
         Assert.Null(ads.interstitial);
+        ads.AdmobUnity();
+        Assert.Equal(1, Logged("Unity Ads video"));
     }
 
     [Fact]
