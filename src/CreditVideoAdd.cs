@@ -53,7 +53,7 @@ public class CreditVideoAdd : MonoBehaviour
 
             Ad_Check = false;
             ShowOptions options = new ShowOptions();
-            options.resultCallback = AdCallbackhanler;
+            options.resultCallback = AdCallbackHandler;
 
             Advertisement.Show(zone, options);
 
@@ -61,7 +61,7 @@ public class CreditVideoAdd : MonoBehaviour
 
     }
 
-    void AdCallbackhanler(ShowResult result)
+    void AdCallbackHandler(ShowResult result)
     {
         switch (result)
         {
