@@ -10,11 +10,11 @@ public class Home : MonoBehaviour {
    public void Home_()
     {
         Loading.SetActive(true);
-        // The string must match T1; renaming that method breaks this silently.
-        Invoke("T1", 0.1f);
+        // The string must match LoadMenu; renaming that method breaks this silently.
+        Invoke("LoadMenu", 0.1f);
 
     }
-    void T1()
+    void LoadMenu()
     {
         SceneManager.LoadScene("menu");
     }

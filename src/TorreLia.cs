@@ -44,9 +44,9 @@ public class TorreLia : MonoBehaviour
     {
         bannerOnce = false;
         bannerOnce2 = false;
-        // T1 is scheduled even when offline, because ShowSmallAdmobBanner checks the connection
-        // and initialization again.
-        Invoke("T1", 2f);
+        // ShowSmallBannerLater is scheduled even when offline, because ShowSmallAdmobBanner checks
+        // the connection and initialization again.
+        Invoke("ShowSmallBannerLater", 2f);
           if(IsInternetConnection())
         {
             InitializeAds();
@@ -79,7 +79,7 @@ public class TorreLia : MonoBehaviour
 
     }
 
-    void T1()
+    void ShowSmallBannerLater()
     {
         ShowSmallAdmobBanner();
     }
@@ -448,7 +448,7 @@ public class TorreLia : MonoBehaviour
     public void HandleAdLoaded(object sender, EventArgs args)
     {
         // The small banner can only be shown or hidden once this flag is set, so the delayed show
-        // in T1 does nothing if the banner has not loaded within two seconds.
+        // in ShowSmallBannerLater does nothing if the banner has not loaded within two seconds.
         bannerOnce = true;
 
 
