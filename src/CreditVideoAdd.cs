@@ -14,7 +14,7 @@ public class CreditVideoAdd : MonoBehaviour
     /// <summary>
     /// Ad_Check lets one ad request through, then blocks until TimeCheck opens it again.
     /// </summary>
-    bool Ad_Check, Check;
+    bool Ad_Check, adFinished;
 
 
     void Start()
@@ -67,7 +67,7 @@ public class CreditVideoAdd : MonoBehaviour
         {
             case ShowResult.Finished:
                
-				Check = true;
+				adFinished = true;
 
                 // Only a finished ad writes "HE", so skipped or failed ads never restart the
                 // countdown.

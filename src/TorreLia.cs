@@ -17,8 +17,8 @@ public class TorreLia : MonoBehaviour
     public string unityID;// Unity Ads ID
     private bool isInternetAvailable;//Ads
     private bool isAdsInitialized;//Ads
-    private bool bannerOnce = false;
-    private bool bannerOnce2 = false;
+    private bool smallBannerLoaded = false;
+    private bool largeBannerLoaded = false;
     public BannerView smallBannerView;
     public BannerView largeBannerView;
     public InterstitialAd interstitial;
@@ -42,8 +42,8 @@ public class TorreLia : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        bannerOnce = false;
-        bannerOnce2 = false;
+        smallBannerLoaded = false;
+        largeBannerLoaded = false;
         // ShowSmallBannerLater is scheduled even when offline, because ShowSmallAdmobBanner checks
         // the connection and initialization again.
         Invoke("ShowSmallBannerLater", 2f);
@@ -216,7 +216,7 @@ public class TorreLia : MonoBehaviour
 
                     try
                     {
-                        if (bannerOnce == true)
+                        if (smallBannerLoaded == true)
                         {
                             smallBannerView.Show();
                         }
@@ -238,7 +238,7 @@ public class TorreLia : MonoBehaviour
 
             try
             {
-                if (bannerOnce == true)
+                if (smallBannerLoaded == true)
                 {
                     if (CheckInitialization() == true)
                     {
@@ -271,7 +271,7 @@ public class TorreLia : MonoBehaviour
 
                     try
                     {
-                        if (bannerOnce2 == true)
+                        if (largeBannerLoaded == true)
                         {
                             largeBannerView.Show();
                         }
@@ -293,7 +293,7 @@ public class TorreLia : MonoBehaviour
 
             try
             {
-                if (bannerOnce2 == true)
+                if (largeBannerLoaded == true)
                 {
                     if (CheckInitialization() == true)
                     {
@@ -449,7 +449,7 @@ public class TorreLia : MonoBehaviour
     {
         // The small banner can only be shown or hidden once this flag is set, so the delayed show
         // in ShowSmallBannerLater does nothing if the banner has not loaded within two seconds.
-        bannerOnce = true;
+        smallBannerLoaded = true;
 
 
     }
@@ -459,12 +459,12 @@ public class TorreLia : MonoBehaviour
 
         // The large banner is hidden on its first load so it stays off screen until
         // ShowLargeAdmobBanner is called; later loads leave its visibility alone.
-        if (bannerOnce2 == false)
+        if (largeBannerLoaded == false)
         {
             largeBannerView.Hide();
         }
 
-        bannerOnce2 = true;
+        largeBannerLoaded = true;
 
 
     }
