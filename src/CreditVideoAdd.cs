@@ -71,9 +71,7 @@ public class CreditVideoAdd : MonoBehaviour
 
                 // Only a finished ad writes "HE", so skipped or failed ads never restart the
                 // countdown.
-                DateTime date = System.DateTime.Now;
-                string datestring = Convert.ToString(date);
-                PlayerPrefs.SetString("HE", datestring);
+                PlayerPrefs.SetString("HE", Convert.ToString(DateTime.Now));
                 Timer.SetActive(true);
                 print("Show");
                 break;
@@ -100,12 +98,9 @@ public class CreditVideoAdd : MonoBehaviour
 
         if (PlayerPrefs.HasKey("HE"))
         {
-            string FirstTime = PlayerPrefs.GetString("HE");
-            DateTime datetime = Convert.ToDateTime(FirstTime);
-            DateTime currentdatetime = DateTime.Now;
             // The countdown branch tests the span's total seconds; the label uses its components.
-            TimeSpan timesub = currentdatetime.Subtract(datetime);
-            if (timesub.Minutes > 1)
+            TimeSpan elapsed = DateTime.Now.Subtract(Convert.ToDateTime(PlayerPrefs.GetString("HE")));
+            if (elapsed.Minutes > 1)
             {
                 Ad_Check = true;
 
@@ -113,13 +108,13 @@ public class CreditVideoAdd : MonoBehaviour
                 PlayerPrefs.DeleteKey("Check");
                 RTime.text = "Free";
             }
-            else if (timesub.TotalSeconds < 10)
+            else if (elapsed.TotalSeconds < 10)
             {
                 spin.SetActive(false);
                 Ad_Check = false;
                 Timer.SetActive(true);
                 // Example: three seconds after the stamp the label reads "0:7".
-                RTime.text = (-(timesub.Minutes)).ToString() + ":" + ((10 - timesub.Seconds)).ToString();
+                RTime.text = (-(elapsed.Minutes)).ToString() + ":" + ((10 - elapsed.Seconds)).ToString();
 
 
             }
