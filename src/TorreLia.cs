@@ -67,12 +67,10 @@ public class TorreLia : MonoBehaviour
         // starts initialization again and returns false, so the caller skips this attempt.
         if (isAdsInitialized == true)
         {
-            isAdsInitialized = true;
             return isAdsInitialized;
         }
         else
         {
-            isAdsInitialized = false;
             InitializeAds();
             return false;
         }
@@ -89,7 +87,7 @@ public class TorreLia : MonoBehaviour
     /// </summary>
     public bool IsInternetConnection()
     {
-        if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork || Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork || Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
+        if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork || Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
         {
             isInternetAvailable = true;
             return isInternetAvailable;
