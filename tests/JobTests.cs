@@ -10,7 +10,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, then the rules the jobs rest on; each builds the scene the
+/// One test for each job the scripts do, then the rules the jobs rest on; each builds the scene the
 /// way the game joins the scripts and runs its frames through Engine.Frame.
 /// </summary>
 public class JobTests
@@ -66,7 +66,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_AdsStartup_InitializesLoadsAndShowsTheSmallBannerAfterTwoSeconds()
+    public void AdsStartup_InitializesLoadsAndShowsTheSmallBannerAfterTwoSeconds()
     {
         TorreLia ads = StartAds();
 
@@ -84,7 +84,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_Banners_ShowHideAndDestroyOnRequest()
+    public void Banners_ShowHideAndDestroyOnRequest()
     {
         TorreLia ads = StartAds();
 
@@ -106,7 +106,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_InterstitialsAndVideos_ShowThroughTheirNetworks()
+    public void InterstitialsAndVideos_ShowThroughTheirNetworks()
     {
         TorreLia ads = StartAds();
 
@@ -123,7 +123,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_ExitMenu_ShowsAnInterstitialThenThePanelAndQuits()
+    public void ExitMenu_ShowsAnInterstitialThenThePanelAndQuits()
     {
         StartAds();
         GameQuit quit = new GameObject("Quit").AddComponent<GameQuit>();
@@ -141,7 +141,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_Links_PlayTheClickAndOpenTheirPages()
+    public void Links_PlayTheClickAndOpenTheirPages()
     {
         GameQuit quit = new GameObject("Quit").AddComponent<GameQuit>();
         quit.Click = click;
@@ -155,7 +155,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_StaticAdCredit_CreditsThroughTheInterstitialAndCountsDown()
+    public void StaticAdCredit_CreditsThroughTheInterstitialAndCountsDown()
     {
         StartAds();
         CreditStaticAd button = Credit<CreditStaticAd>();
@@ -173,7 +173,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_RewardedVideoCredit_CreditsShowsTheVideoAndBlocksItDuringTheCountdown()
+    public void RewardedVideoCredit_CreditsShowsTheVideoAndBlocksItDuringTheCountdown()
     {
         CreditVideoAdd button = Credit<CreditVideoAdd>();
         button.unityID = "unity-game";
@@ -209,7 +209,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_HomeButton_LoadsTheMenuAfterATenthOfASecondKeepingTheAdsOwner()
+    public void HomeButton_LoadsTheMenuAfterATenthOfASecondKeepingTheAdsOwner()
     {
         TorreLia ads = StartAds();
         Home home = new GameObject("Home").AddComponent<Home>();
